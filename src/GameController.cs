@@ -487,7 +487,7 @@ public class GameController : MonoBehaviour {
 		score++;
 		global.SetCoroncinaPosition(scoreInGame, score.ToString());
 
-		if (global.updateRecord(score)) {
+		if (global.updateRecord(score, false)) {
 			coroncinaScoreInGame.SetActive(true);
 			recordInGame.gameObject.SetActive(false);
 			if (!newRecordMade) {
