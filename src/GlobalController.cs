@@ -837,8 +837,8 @@ public class GlobalController : MonoBehaviour
             // Utilizzati per far uscire i suoni.
             audioControllerScript.PlaySoundtrackGameplayFadeOutForPause();
             audioControllerScript.PlaySoundtrackGameOverFadeIn();
-            // Saves online and, only when that succeeds, locally; offline, the new record stays in
-            // memory only.
+            // Saves locally, then online when signed in and connected.
+            WriteLocalDatabase();
             WriteOnlineDatabase();
         }
     }
