@@ -64,7 +64,7 @@ public class GlobalController : MonoBehaviour
     public AudioSource audioSourceEffectsBallRight;
     public AudioSource audioSourceEffectsGeneric;
     public AudioSource audioSoundtrack;
-    bool audioEnabled;
+    bool audioEnabled = true;
     [Header("ANIMATORS")]
     public Animator mainMenuCanvasAnimator;
     Animator cameraAnimator;
@@ -897,7 +897,6 @@ public class GlobalController : MonoBehaviour
     public void AudioSetter()
     {
 
-        // audioEnabled starts false, so the first call raises all volumes to 1 instead of muting.
         if (audioEnabled)
         {
             audioSourceEffectsBallLeft.volume = 0F;
