@@ -661,7 +661,7 @@ public class GlobalController : MonoBehaviour
             StartOrStopMatch(false);
         else if (canvas.Peek().name == "Death_Canvas")
             StartOrStopMatch(true);
-        else if (canvas.Peek().name == "Pausa_Canvas" && !restartFromPausa)
+        else if (canvas.Peek().name == "Pause_Canvas" && !restartFromPausa)
         {
             ResumeFromPause();
         }
@@ -690,8 +690,7 @@ public class GlobalController : MonoBehaviour
             StampaPila();
             if (canvas.Peek().name.Equals("Game_Canvas") && !isDeath)
             {
-                // Looks up "Pause_Canvas", while Back checks "Pausa_Canvas"; the name must match
-                // an entry in canvasUI.
+                // The name must match an entry in canvasUI.
                 ChangeCanvasByString("Pause_Canvas");
                 Play(false);
                 gameController.PauseAllAnimation();
