@@ -245,8 +245,8 @@ public class StrutturaFase : MonoBehaviour
 		return obj.name.Split('_')[0];
 	}
 	/// <summary>
-	/// Mutates sameSide as a side effect, so each call counts as a consecutive placement even for
-	/// candidates later rejected.
+	/// Mutates sameSide as a side effect, so it is asked last, once a candidate has passed the other
+	/// rules.
 	/// </summary>
 	private bool PrevIsSameSide(GameObject prev, GameObject next)
 	{
@@ -280,7 +280,7 @@ public class StrutturaFase : MonoBehaviour
         int randomIndex = UnityEngine.Random.Range(min, max);
 		// Retries until a candidate passes all rules; if none can, this never terminates. Note a
 		// count equal to maxRipetizioni still passes, allowing maxRipetizioni + 1 uses.
-		while (nUsedValues[randomIndex] > maxRipetizioni || prefab[randomIndex].Equals(valPrec) || (valPrec != null && PrevIsSameSide(valPrec, prefab[randomIndex])) || !RangeControlPassed(prefab[randomIndex]))
+		while (nUsedValues[randomIndex] > maxRipetizioni || prefab[randomIndex].Equals(valPrec) || !RangeControlPassed(prefab[randomIndex]) || (valPrec != null && PrevIsSameSide(valPrec, prefab[randomIndex])))
             randomIndex = UnityEngine.Random.Range(min, max);
 		
 		// Commits the balance computed by the final successful RangeControlPassed call.
