@@ -17,7 +17,7 @@ public static class NPBinding
 
 namespace VoxelBusters.NativePlugins
 {
-	public enum eLeaderboardTimeScope { TODAY, WEEK, ALL_TIME }
+	public enum eLeaderboardTimeScope { ALL_TIME }
 
 	public class BillingProduct { }
 

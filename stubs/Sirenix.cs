@@ -3,7 +3,7 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-	public enum InfoMessageType { None, Info, Warning, Error }
+	public enum InfoMessageType { Info }
 
 	public class FoldoutGroupAttribute : Attribute
 	{

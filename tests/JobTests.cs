@@ -289,7 +289,7 @@ public class JobTests : GameTest
 		Assert.Equal(2, Field<System.Collections.Generic.Stack<GameObject>>(Global, "canvas").Count);
 
 		Run("send UiManager ChangeSceneCalled MainMenu_Canvas");
-		Assert.Equal(1, Field<System.Collections.Generic.Stack<GameObject>>(Global, "canvas").Count);
+		Assert.Single(Field<System.Collections.Generic.Stack<GameObject>>(Global, "canvas"));
 		Assert.True(Find("MainMenu_Canvas").activeSelf);
 		Assert.True(C<Button>("PlayToTapLeft").interactable);
 	}

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public void UnPause() { if (isPaused) Play(); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add(clip);
 
-		internal override void Copied() => oneShots = new List<AudioClip>();
 	}
 
 	public struct AnimatorStateInfo

@@ -46,11 +46,7 @@ namespace UnityEngine
 		/// <summary>Takes an object and its children out of the scene: a prefab, found by no look-up.</summary>
 		public static GameObject ToAsset(GameObject g)
 		{
-			foreach (var part in g.Subtree())
-			{
-				objects.Remove(part);
-				part.isAsset = true;
-			}
+			g.Subtree().ForEach(part => objects.Remove(part));
 			return g;
 		}
 
@@ -84,7 +80,7 @@ namespace UnityEngine
 			var colliderA = a.GetComponent<Collider2D>();
 			var colliderB = b.GetComponent<Collider2D>();
 			if (colliderA == null || colliderB == null || !colliderA.enabled || !colliderB.enabled
-				|| !a.activeInHierarchy || !b.activeInHierarchy || a.isAsset || b.isAsset)
+				|| !a.activeInHierarchy || !b.activeInHierarchy)
 				return false;
 			string message = enter ? "OnTriggerEnter2D" : "OnTriggerExit2D";
 			foreach (var m in a.components.OfType<MonoBehaviour>().ToList()) Send(m, message, colliderB);
@@ -122,7 +118,7 @@ namespace UnityEngine
 
 		internal static void Wake(MonoBehaviour b)
 		{
-			if (loading || b.gameObject.isAsset || b.destroyed) return;
+			if (loading || b.destroyed) return;
 			if (!b.awoken)
 			{
 				b.awoken = true;

@@ -25,8 +25,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-		public override bool Equals(object o) => o is Vector3 v && v == this;
-		public override int GetHashCode() => (x, y, z).GetHashCode();
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 	}
 

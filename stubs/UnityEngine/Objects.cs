@@ -50,7 +50,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool active = true, isAsset;
+		internal bool active = true;
 		public string tag = "Untagged";
 		public Transform transform { get; }
 		public GameObject gameObject => this;
@@ -120,7 +120,6 @@ namespace UnityEngine
 		public bool CompareTag(string value) => gameObject.tag == value;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
-		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 
 		// Called on a copy made by Instantiate, after its fields were copied from the original.
 		internal virtual void Copied() { }
