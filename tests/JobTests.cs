@@ -260,6 +260,8 @@ public class JobTests : GameTest
 		float y = Find("BALL").transform.position.y;
 		Step(10);
 		Assert.Equal(y, Find("BALL").transform.position.y);
+		Run("send MainCamera PauseFromOfflineCanvas");
+		Assert.Equal("PauseScreenAppearsAudioActivated", State("Canvases"));
 
 		Run("send MainCamera Back");
 		Assert.Equal("Game_Canvas", Top);

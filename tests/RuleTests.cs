@@ -120,6 +120,8 @@ public class RuleTests : GameTest
 		Step(200);
 		Assert.False(Global.IsPlaying());
 		Assert.Equal("", Text("TimerToResume"));
+		Run("send UiManager SetCounterToMethod 2");
+		Assert.Equal("2", Text("TimerToResume"));
 	}
 
 	[Fact]
