@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>One test a job of ../shared/jobs.md, through the example's scene and a player's input.</summary>
 public class JobTests : GameTest
 {
-	static string Lowest(string tag) => PathOf(Engine.Scene.Where(g => g.tag == tag && g.activeInHierarchy).OrderBy(g => g.transform.position.y).First());
+	static string Lowest(string tag) => PathOf(Block(tag));
 
 	static string[] Allowed(params string[] phases) => phases.SelectMany(p => C<StrutturaFase>(p).prefab).Select(p => p.name + "(Clone)").ToArray();
 

@@ -138,7 +138,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends a script message as the engine does: private methods too, errors to the log.</summary>
-		public static object Send(MonoBehaviour b, string method, params object[] args)
+		internal static object Send(MonoBehaviour b, string method, params object[] args)
 		{
 			for (var t = b.GetType(); t != null; t = t.BaseType)
 			{
