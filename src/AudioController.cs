@@ -116,6 +116,7 @@ public class AudioController : MonoBehaviour
     bool pause;
     bool enteredInLoop;
     bool gameplaySoundtrackStarted;
+    IEnumerator menuFadeOut;
 
     // Start is called before the first frame update
     void Start()
@@ -299,7 +300,7 @@ public class AudioController : MonoBehaviour
                 audioSourceSoundtrack1.volume = 0;
                 return;
             }
-            StartCoroutine(_PlaySoundtrackMenuFadeOut());
+            StartCoroutine(menuFadeOut = _PlaySoundtrackMenuFadeOut());
         }
     }
 
@@ -317,7 +318,7 @@ public class AudioController : MonoBehaviour
             yield return null;
             t -= Time.deltaTime;
 
-            audioSourceSoundtrack1.volume = t / fadeOutTime;
+            if (!isAudioMuted) audioSourceSoundtrack1.volume = t / fadeOutTime;
         }
 
         audioSourceSoundtrack1.Stop();
@@ -339,6 +340,7 @@ public class AudioController : MonoBehaviour
 
         pause = true;
         audioSourceSoundtrack2Loop.Stop();
+        if (menuFadeOut != null) StopCoroutine(menuFadeOut);
 
         if (isAudioMuted)
         {
@@ -347,10 +349,10 @@ public class AudioController : MonoBehaviour
         else if (!isAudioMuted)
         {
             audioSourceSoundtrack1.Play();
-            // With a zero fade time the menu track is left at volume 0 rather than 1.
+            // With a zero fade time the menu track plays at once at full volume.
             if (fadeInTime == 0)
             {
-                audioSourceSoundtrack1.volume = 0;
+                audioSourceSoundtrack1.volume = 1;
                 return;
             }
             StartCoroutine(_PlaySoundtrackMenuFadeIn());
@@ -369,7 +371,7 @@ public class AudioController : MonoBehaviour
         enteredInLoop = false;
 
         pause = true;
-       
+        if (menuFadeOut != null) StopCoroutine(menuFadeOut);
 
         if (isAudioMuted)
         {
@@ -380,7 +382,7 @@ public class AudioController : MonoBehaviour
             audioSourceSoundtrack1.Play();
             if (fadeInTime == 0)
             {
-                audioSourceSoundtrack1.volume = 0;
+                audioSourceSoundtrack1.volume = 1;
                 return;
             }
             StartCoroutine(_PlaySoundtrackMenuFadeIn());
@@ -398,6 +400,7 @@ public class AudioController : MonoBehaviour
         while (t > 0)
         {
             yield return null;
+            if (isAudioMuted) yield break;
             t -= Time.deltaTime;
             audioSourceSoundtrack1.volume = 1 - t / fadeInTime;
         }
@@ -452,7 +455,7 @@ public class AudioController : MonoBehaviour
             yield return null;
             t -= Time.deltaTime;
 
-            audioSourceSoundtrack2.volume = t / fadeOutTime;
+            if (!isAudioMuted) audioSourceSoundtrack2.volume = t / fadeOutTime;
         }
 
         audioSourceSoundtrack2.Stop();
@@ -486,7 +489,7 @@ public class AudioController : MonoBehaviour
             audioSourceSoundtrack2.Play();
             if (fadeInTime == 0)
             {
-                audioSourceSoundtrack2.volume = 0;
+                audioSourceSoundtrack2.volume = 1;
                 return;
             }
             StartCoroutine(_PlaySoundtrackGameplayFadeIn());
@@ -501,6 +504,7 @@ public class AudioController : MonoBehaviour
         while (t > 0)
         {
             yield return null;
+            if (isAudioMuted) yield break;
             t -= Time.deltaTime;
             audioSourceSoundtrack2.volume = 1 - t / fadeInTime;
         }
@@ -557,9 +561,10 @@ public class AudioController : MonoBehaviour
         while (t > 0)
         {
             yield return null;
+            if (!pause) yield break;
             t -= Time.deltaTime;
 
-            audioSourceSoundtrack2.volume = t / fadeOutTime;
+            if (!isAudioMuted) audioSourceSoundtrack2.volume = t / fadeOutTime;
         }
 
         audioSourceSoundtrack2.Pause();
@@ -574,9 +579,10 @@ public class AudioController : MonoBehaviour
         while (t > 0)
         {
             yield return null;
+            if (!pause) yield break;
             t -= Time.deltaTime;
 
-            audioSourceSoundtrack2Loop.volume = t / fadeOutTime;
+            if (!isAudioMuted) audioSourceSoundtrack2Loop.volume = t / fadeOutTime;
         }
 
         audioSourceSoundtrack2Loop.Pause();
@@ -602,7 +608,8 @@ public class AudioController : MonoBehaviour
                 audioSourceSoundtrack2.volume = 0;
                 if (fadeInTime == 0)
                 {
-                    audioSourceSoundtrack2.volume = 0;
+                    audioSourceSoundtrack2.UnPause();
+                    audioSourceSoundtrack2.volume = 1;
                     return;
                 }
                 StartCoroutine(_PlaySoundtrackGameplayFadeInForPause());
@@ -619,7 +626,8 @@ public class AudioController : MonoBehaviour
                 audioSourceSoundtrack2Loop.volume = 0;
                 if (fadeInTime == 0)
                 {
-                    audioSourceSoundtrack2Loop.volume = 0;
+                    audioSourceSoundtrack2Loop.UnPause();
+                    audioSourceSoundtrack2Loop.volume = 1;
                     return;
                 }
                 StartCoroutine(_PlaySoundtrackGameplayLoopFadeInForPause());
@@ -640,6 +648,7 @@ public class AudioController : MonoBehaviour
         {
             audioSourceSoundtrack2.UnPause();
             yield return null;
+            if (isAudioMuted || pause) yield break;
             t -= Time.deltaTime;
             audioSourceSoundtrack2.volume = 1 - t / fadeInTime;
         }
@@ -655,6 +664,7 @@ public class AudioController : MonoBehaviour
         {
             audioSourceSoundtrack2Loop.UnPause();
             yield return null;
+            if (isAudioMuted || pause) yield break;
             t -= Time.deltaTime;
             audioSourceSoundtrack2Loop.volume = 1 - t / fadeInTime;
         }
@@ -696,7 +706,7 @@ public class AudioController : MonoBehaviour
             audioSourceSoundtrack3.Play();
             if (fadeInTime == 0)
             {
-                audioSourceSoundtrack3.volume = 0;
+                audioSourceSoundtrack3.volume = 1;
                 return;
             }
             StartCoroutine(_PlaySoundtrackPauseFadeIn());
@@ -711,6 +721,7 @@ public class AudioController : MonoBehaviour
         while (t > 0)
         {
             yield return null;
+            if (isAudioMuted) yield break;
             t -= Time.deltaTime;
             audioSourceSoundtrack3.volume = 1 - t / fadeInTime;
         }
@@ -744,7 +755,7 @@ public class AudioController : MonoBehaviour
             yield return null;
             t -= Time.deltaTime;
 
-            audioSourceSoundtrack3.volume = t / fadeOutTime;
+            if (!isAudioMuted) audioSourceSoundtrack3.volume = t / fadeOutTime;
         }
 
         audioSourceSoundtrack3.Stop();
@@ -753,8 +764,8 @@ public class AudioController : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles mute by forcing every source to volume 0 or 1. Any fade still running keeps writing
-    /// the volume on the next frames, so it can override a mute made during a fade.
+    /// Toggles mute by forcing every source to volume 0 or 1. Fades write no volume while muted, so
+    /// a mute made during a fade holds.
     /// </summary>
     public void MuteButtonController()
     {
@@ -824,7 +835,7 @@ public class AudioController : MonoBehaviour
         }
         // After 23 s of gameplay, the intro track is swapped for the loop track once. While muted,
         // the loop still starts, at volume 0, so that unmuting later finds it playing.
-        if (timer > 23f && !enteredInLoop)
+        if (timer > 23f && !enteredInLoop && !pause)
         {
             enteredInLoop = true;
 

@@ -271,6 +271,9 @@ public class GameController : MonoBehaviour {
 				rightTouchNotifier.GetComponent<Image>().color = new Color32(84, 84, 84, 255);
 			if (!global.isDeath &&  !global.isReviving) {
 				foreach (Touch touch in Input.touches) {
+					// Only a new touch jumps; a finger held down does not jump again.
+					if (touch.phase != TouchPhase.Began)
+						continue;
 					// Touches in the area above and right of ScreenDelimiter are skipped; this is
 					// scaled from a 1080x1920 layout to the real screen.
 					if (touch.position.x >= getProportionalResolution(1080.0f, Screen.width, ScreenDelimiter.localPosition.x) &&

@@ -444,14 +444,24 @@ public class GlobalController : MonoBehaviour
 
         // Line order is fixed: online flag, first start, record, rounds, left jumps, right jumps,
         // mute; it must match WriteLocalDatabase.
-        firstStartWithOnlineServices = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false;
-        firstStartOfGame = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false;
-        // A missing or non-numeric line throws here and the reader stays open.
-        record = long.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
-        roundCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
-        leftJumpCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
-        rightJumpCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
-        GetComponent<AudioController>().setIsMuted(crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false);
+        try
+        {
+            firstStartWithOnlineServices = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false;
+            firstStartOfGame = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false;
+            // A missing or non-numeric line throws here: the file is closed and written again from
+            // the values read so far.
+            record = long.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
+            roundCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
+            leftJumpCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
+            rightJumpCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
+            GetComponent<AudioController>().setIsMuted(crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false);
+        }
+        catch (Exception)
+        {
+            sr.Close();
+            WriteLocalDatabase();
+            return;
+        }
 
         sr.Close();
     }
@@ -668,6 +678,7 @@ public class GlobalController : MonoBehaviour
         else if (canvas.Peek().name == "MainMenu_Canvas")
         {
             Exit();
+            return;
         }
 
         // Utilizzato per cambiare lo stato del canvas attuale nello stack.
@@ -793,7 +804,6 @@ public class GlobalController : MonoBehaviour
             incrementRoundCounter();
 
             updateMaxDistance(GetComponent<GameController>().getDistance());
-            recordDeathCanvasText.text = "" + record;
             scoreDeathCanvasText.text = GetComponent<GameController>().getScore().ToString();
             score1DeathCanvasText.text = GetComponent<GameController>().getScore().ToString();
 
@@ -831,6 +841,7 @@ public class GlobalController : MonoBehaviour
                 }
             }
 
+            recordDeathCanvasText.text = "" + record;
             canvasesAnimator.Play(animToPlayInDeath);
 
             // Utilizzati per far uscire i suoni.

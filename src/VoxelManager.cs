@@ -192,7 +192,8 @@ public class VoxelManager : MonoBehaviour
 	/// </summary>
 	public void AuthenticateOnGameService()
 	{
-		// Already signed in, or services unavailable, both take the online branch.
+		// Already signed in takes the online branch; with services unavailable nothing is asked
+		// here, and GlobalController.Start reads the local data.
 		if (!NPBinding.GameServices.LocalUser.IsAuthenticated && NPBinding.GameServices.IsAvailable())
 		{
 			NPBinding.GameServices.LocalUser.Authenticate(
@@ -206,7 +207,7 @@ public class VoxelManager : MonoBehaviour
 						SetDatabase(false);
 					}
 				});
-		}else
+		}else if (NPBinding.GameServices.LocalUser.IsAuthenticated)
 		{
 			SetDatabase(true);
 		}

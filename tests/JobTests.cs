@@ -31,6 +31,12 @@ public class JobTests : GameTest
 		Load();
 		Assert.Equal("7", Text("RecordText"));
 		Assert.Equal("0", Text("MaxDistanceText"));
+
+		string save = Path.Combine(data, "data.txt");
+		File.WriteAllLines(save, File.ReadAllLines(save)[..3]);
+		Load();
+		Assert.Equal("7", Text("RecordText"));
+		Assert.Equal(7, File.ReadAllLines(save).Length);
 	}
 
 	[Fact]
@@ -129,6 +135,9 @@ public class JobTests : GameTest
 		Step(1);
 		Assert.Equal("IdleJump", State("BallLeft", 1));
 		Assert.Equal("IdleJump", State("BallRight", 1));
+		Input.touches = new[] { new Touch { position = new Vector2(200, 900), phase = TouchPhase.Stationary } };
+		Step(1);
+		Assert.Equal("IdleJump", State("BallLeft", 1));
 
 		Run("touch 200 900");
 		Step(1);
@@ -313,12 +322,27 @@ public class JobTests : GameTest
 		Assert.False(Source("SoundtrackPause").isPlaying);
 		Assert.True(Source("SoundtrackGameplay").isPlaying);
 
+		var audio = C<AudioController>("MainCamera");
+		audio.fadeOutTime = 2;
+		audio.fadeInTime = 0;
+		Run("send MainCamera PlaySoundtrackGameplayFadeOutForPause");
+		Step(10);
+		Run("send UiManager CallPlaySoundtrackGameplayFadeInForPause");
+		Step(120);
+		Assert.True(Source("SoundtrackGameplay").isPlaying);
+		Assert.Equal(1, Source("SoundtrackGameplay").volume);
+
 		Step(1100);
 		Assert.False(Source("SoundtrackGameplay").isPlaying);
 		Assert.True(Source("SoundtrackGameplayLoop").isPlaying);
-		Run("send MainCamera PlaySoundtrackGameOverFadeIn");
+		Run("send MainCamera MuteButtonController");
+		Run("send MainCamera Death");
+		Step(1);
+		Assert.False(Source("SoundtrackGameplayLoop").isPlaying);
 		Assert.True(Source("SoundtrackMenu").isPlaying);
+		Run("send MainCamera MuteButtonController");
 		Run("send MainCamera PlaySoundtrackMenuFadeIn");
+		Assert.Equal(1, Source("SoundtrackMenu").volume);
 		Assert.False(Source("SoundtrackGameplayLoop").isPlaying);
 	}
 
@@ -338,6 +362,12 @@ public class JobTests : GameTest
 		Assert.False(Find("AudioMutedMainMenu").activeSelf);
 		Run("send UiManager CallPlayAnimationMuteButton");
 		Assert.Equal("MuteButtonAppears", State("Canvases", 1));
+
+		StartRun();
+		Step(5);
+		Run("send MainCamera MuteButtonController");
+		Step(10);
+		Assert.Equal(0, Source("SoundtrackGameplay").volume);
 	}
 
 	[Fact]

@@ -184,6 +184,8 @@ namespace UnityEngine
 			if (routine.MoveNext()) Engine.coroutines.Add((this, routine));
 		}
 
+		public void StopCoroutine(IEnumerator routine) => Engine.coroutines.RemoveAll(c => c.owner == this && c.routine == routine);
+
 		public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
 	}
 }

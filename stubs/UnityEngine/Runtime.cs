@@ -14,9 +14,12 @@ namespace UnityEngine
 		public static float fixedDeltaTime => 0.02f;
 	}
 
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
 	public struct Touch
 	{
 		public Vector2 position;
+		public TouchPhase phase;
 	}
 
 	public static class Input
