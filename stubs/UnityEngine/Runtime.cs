@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime => 0.02f;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary }
 
 	public struct Touch
 	{
