@@ -32,9 +32,6 @@ public class AudioChangeTrack : MonoBehaviour
         if(!pause)
         {
             timer += Time.deltaTime;
-        }else if(pause)
-        {
-            timer = timer;
         }
 
         // After 20 seconds of unpaused time the intro clip stops and the second source starts

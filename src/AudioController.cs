@@ -829,9 +829,6 @@ public class AudioController : MonoBehaviour
         {
 
             timer += Time.deltaTime;
-        }else if(pause && gameplaySoundtrackStarted)
-        {
-            timer = timer;
         }
         // After 23 s of gameplay, the intro track is swapped for the loop track once. While muted,
         // the loop still starts, at volume 0, so that unmuting later finds it playing.

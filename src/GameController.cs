@@ -141,11 +141,6 @@ public class GameController : MonoBehaviour {
 		spawnStartPosition = spawn.transform.position;
 		Reset(true);
 
-		// These two values are computed but not read afterwards.
-		float BallStart = balls1.GetComponent<Transform>().position.x;
-		float BallStop = (balls1.GetComponent<Transform>().position.x - jumpLength);
-
-
 		deltaJumpDistance = new Vector3(jumpLength, 0, 0);
 		leftBallStartPosition = balls1.GetComponent<Transform>().position;
 		rightBallStartPosition  = balls2.GetComponent<Transform>().position;
@@ -207,8 +202,6 @@ public class GameController : MonoBehaviour {
 		float d0 = (i.length - (i.length * i.normalizedTime)) * boostSpeed;
 		float d0_fromDestroyerReviveToFirstObsInScreen = d0 - distance_firstObstacleNotInScreen_TO_destroyerRevive;
 		float newBallDestroyerReviveDistance = destroyerRevive.transform.position.y - BALL.transform.position.y;
-		//Time before boost speed reaches the death speed (see UpdateMethod)
-		float d1_time = (newBallDestroyerReviveDistance / startSpeed);
 
 		//when speed is same as before is dead
 		float d2_speed = (speedWhenYouAreDead / startSpeed) * newBallDestroyerReviveDistance;
@@ -233,7 +226,7 @@ public class GameController : MonoBehaviour {
 
 		//GENERATE OBSTACLES
 		//First Obstacle
-		GameObject free_blue_obs = Instantiate(revivePrefab, destroyerRevive.transform.position + new Vector3(0, Height(revivePrefab.transform) * 1.5f, 0), revivePrefab.transform.rotation);
+		Instantiate(revivePrefab, destroyerRevive.transform.position + new Vector3(0, Height(revivePrefab.transform) * 1.5f, 0), revivePrefab.transform.rotation);
 	}
 
 	/// <summary>
@@ -361,12 +354,6 @@ public class GameController : MonoBehaviour {
 								  mi fa salire sulla base della distanza da percorrere*/
 								d = fasi[faseAttuale].DistanceToSpawn() + Height (objSpawned.transform) + deltaDistance;
 								spawn.transform.position = spawn.transform.position + new Vector3(0, d , 0);
-								string debugString =
-								"FASE "+fasi[faseAttuale].name+" -- Prefab: "+
-											objSpawned.name + "Next Spawn: "+objSpawned.transform.position+
-									" Inremented of: "+d+" HEIGHT="+ Height(objSpawned.transform)+
-									" D2:" + (Height(objSpawned.transform) / 2) +
-									" D3:"+deltaDistance+"COMPLETELY CORECT: "+ fasi[faseAttuale].IsPrefabCompletelyCorrect(objSpawned);
 						}
 						FaseSuccessiva();
 						fasi[faseAttuale].ResetFase(false);
@@ -382,17 +369,9 @@ public class GameController : MonoBehaviour {
 				else {
 					GameObject _objSpawned = Instantiate(fasi[faseAttuale].GetPrefabToSpawn(), obstacles.transform);
 
-					Vector3 spawnPosition = spawn.transform.position;
 					_objSpawned.transform.position = spawn.transform.position;
 					d = fasi[faseAttuale].DistanceToSpawn()+Height(_objSpawned.transform)+deltaDistance;
 					spawn.transform.position = spawn.transform.position + new Vector3(0, d, 0);
-					string debugString =
-								"NOT PREGEN -- FASE "+fasi[faseAttuale].name+" -- Prefab: "+
-											_objSpawned.name +
-									" Inremented of: "+d+" HEIGHT="+ Height(_objSpawned.transform)+
-									" D2:" + (Height(_objSpawned.transform) / 2) +
-									" D3:"+deltaDistance+"COMPLETELY CORECT: "+ fasi[faseAttuale].IsPrefabCompletelyCorrect(_objSpawned);
-
 
 					if (fasi[faseAttuale].AllPrefabSpawned()) {
 						FaseSuccessiva();
@@ -419,8 +398,6 @@ public class GameController : MonoBehaviour {
 	/// prefab above the screen, and marks the revive as used.
 	/// </summary>
 	public void DestroyObstaclesIsScreen() {
-		float d0 = (boostSpeed - speedWhenYouAreDead)*timeToRestoreSpeedFromBoost;
-
 		/* Reset Spawn and Global Utilities but not some important */
 		global.reviveUsed = true;
 
@@ -646,7 +623,6 @@ public class GameController : MonoBehaviour {
 
 		global.SetDeathPrefab(null);
 		global.typeOfDeath = string.Empty;
-		global.SetDeathPrefab(null);
 		global.isBoosting = false;
 		global.restoreSpeedFromBoost = false;
 		speedSaved = false;

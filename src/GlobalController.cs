@@ -229,7 +229,6 @@ public class GlobalController : MonoBehaviour
         gameController.Reset(true);
         recordMainMenuText.text = record.ToString();
         maxDistanceText.text = maxDistance.ToString();
-        recordMainMenuText.text = record.ToString();
 
         isDeath = false;
         isReviving = false;

@@ -31,8 +31,6 @@ public class UiManager : MonoBehaviour {
 		globalControllerScript.isReviving = (status == 0) ? false : true;
 		// setta se sta revivendo per le animazioni, almeno quando torna al game controller non sa se deve teletrasportarlo in posizione iniziale o meno
 
-        // se siamo nella death screen
-        AnimatorStateInfo state = globalControllerScript.canvasesAnimator.GetCurrentAnimatorStateInfo(0);
         // Zero or negative status shows the death marker.
         if(status <= 0) { gameControllerScript.whereYouAreDead.gameObject.SetActive(true); }
     }
@@ -180,14 +178,6 @@ public class UiManager : MonoBehaviour {
 
 	public void CallPlayDeathReverseAndOcchiInGameMethod()
 	{
-		// The clip count is computed but not used by the call below.
-		int count = 0;
-		AnimatorClipInfo[] infos = canvasesAnimator.GetCurrentAnimatorClipInfo(0);
-		foreach (var info in infos)
-		{
-			count++;
-		}
-
 		globalControllerScript.PlayDeathReverseAndOcchiInGame(); // Rimasto perché si deve pescare il valore dell'animazione per farlo coincidere con il momento in cui il player risorge
     }
 

@@ -57,11 +57,6 @@ namespace UnityEngine
 		public bool IsName(string name) => state == name;
 	}
 
-	public struct AnimatorClipInfo
-	{
-		public AnimationClip clip { get; internal set; }
-	}
-
 	/// <summary>
 	/// Knows, as its controller asset would, the states of each layer (the first is the layer's
 	/// default) and how long each clip lasts. A state past its end goes back to its layer's default.
@@ -121,11 +116,6 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 			=> layer < current.Count ? new AnimatorStateInfo(current[layer], Length(current[layer]), normalizedTime[layer]) : default;
-
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer)
-			=> layer < current.Count && current[layer] != ""
-				? new[] { new AnimatorClipInfo { clip = new AnimationClip { name = current[layer] } } }
-				: new AnimatorClipInfo[0];
 
 		public void SetFloat(int id, float value) => parameters[id] = value;
 
