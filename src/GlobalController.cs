@@ -445,15 +445,15 @@ public class GlobalController : MonoBehaviour
         // mute; it must match WriteLocalDatabase.
         try
         {
-            firstStartWithOnlineServices = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false;
-            firstStartOfGame = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false;
+            firstStartWithOnlineServices = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true");
+            firstStartOfGame = crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true");
             // A missing or non-numeric line throws here: the file is closed and written again from
             // the values read so far.
             record = long.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
             roundCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
             leftJumpCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
             rightJumpCounter = Int64.Parse(crypto.DecryptString(sr.ReadLine(), key, iv));
-            GetComponent<AudioController>().setIsMuted(crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true") ? true : false);
+            GetComponent<AudioController>().setIsMuted(crypto.DecryptString(sr.ReadLine(), key, iv).ToLower().Equals("true"));
         }
         catch (Exception)
         {

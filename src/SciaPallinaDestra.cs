@@ -26,8 +26,8 @@ public class SciaPallinaDestra : MonoBehaviour
 
     private void Update()
     {
-        ghostRightSprite.GetComponent<SpriteRenderer>().sprite = ballRight.GetComponent<SpriteRenderer>().sprite;
+        ghostRightSprite.sprite = ballRight.GetComponent<SpriteRenderer>().sprite;
         // Copies the ball's sprite and tint each frame with alpha fixed at 0.02.
-        ghostRightSprite.GetComponent<SpriteRenderer>().color = new Color(ballRight.GetComponent<SpriteRenderer>().color.r, ballRight.GetComponent<SpriteRenderer>().color.g, ballRight.GetComponent<SpriteRenderer>().color.b, 0.02f);
+        ghostRightSprite.color = new Color(ballRight.GetComponent<SpriteRenderer>().color.r, ballRight.GetComponent<SpriteRenderer>().color.g, ballRight.GetComponent<SpriteRenderer>().color.b, 0.02f);
     }
 }

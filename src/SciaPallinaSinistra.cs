@@ -24,8 +24,8 @@ public class SciaPallinaSinistra : MonoBehaviour
 
     private void Update()
     {
-        ghostLeftSprite.GetComponent<SpriteRenderer>().sprite = ballLeft.GetComponent<SpriteRenderer>().sprite;
+        ghostLeftSprite.sprite = ballLeft.GetComponent<SpriteRenderer>().sprite;
         // Copies the ball's sprite and tint each frame with alpha fixed at 0.02.
-        ghostLeftSprite.GetComponent<SpriteRenderer>().color = new Color(ballLeft.GetComponent<SpriteRenderer>().color.r, ballLeft.GetComponent<SpriteRenderer>().color.g, ballLeft.GetComponent<SpriteRenderer>().color.b, 0.02f);
+        ghostLeftSprite.color = new Color(ballLeft.GetComponent<SpriteRenderer>().color.r, ballLeft.GetComponent<SpriteRenderer>().color.g, ballLeft.GetComponent<SpriteRenderer>().color.b, 0.02f);
     }
 }

@@ -25,6 +25,6 @@ public class SetWhereYouAreDead : MonoBehaviour
     {
         transform.position = position;
         transform.SetParent(parent);
-        gameObject.transform.gameObject.SetActive(active);
+        gameObject.SetActive(active);
     }
 }

@@ -28,7 +28,7 @@ public class UiManager : MonoBehaviour {
     {
 		// Any nonzero status means reviving; the game controller reads this to decide whether to
 		// reset the player position.
-		globalControllerScript.isReviving = (status == 0) ? false : true;
+		globalControllerScript.isReviving = status != 0;
 		// setta se sta revivendo per le animazioni, almeno quando torna al game controller non sa se deve teletrasportarlo in posizione iniziale o meno
 
         // Zero or negative status shows the death marker.
