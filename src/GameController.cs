@@ -197,9 +197,9 @@ public class GameController : MonoBehaviour {
 		// Remaining canvas-animation time times boost speed is how far the world travels at boost
 		// before the screen is back. For example, length 2 s at normalizedTime 0.5 and boostSpeed
 		// 60 gives 60 units.
-		AnimatorStateInfo i = canvasesAnimator.GetCurrentAnimatorStateInfo(0);
+		AnimatorStateInfo stateInfo = canvasesAnimator.GetCurrentAnimatorStateInfo(0);
 		//Distance before come back in time
-		float d0 = (i.length - (i.length * i.normalizedTime)) * boostSpeed;
+		float d0 = (stateInfo.length - (stateInfo.length * stateInfo.normalizedTime)) * boostSpeed;
 		float d0_fromDestroyerReviveToFirstObsInScreen = d0 - distance_firstObstacleNotInScreen_TO_destroyerRevive;
 		float newBallDestroyerReviveDistance = destroyerRevive.transform.position.y - BALL.transform.position.y;
 

@@ -360,13 +360,13 @@ public class GlobalController : MonoBehaviour
     public void ReadOnlineDatabase()
     {
 
-        string a = NPBinding.CloudServices.GetString("PlayerData");
+        string playerData = NPBinding.CloudServices.GetString("PlayerData");
 
         // Falls back to the local file when the cloud string is empty, the device is offline or
         // the player is not signed in.
-        if (a.Length == 0 || !VoxelManager.isConnectedOnInternet || !VoxelManager.instantiate.IsAuthenticated())
+        if (playerData.Length == 0 || !VoxelManager.isConnectedOnInternet || !VoxelManager.instance.IsAuthenticated())
         {
-            // Se a è vuota bisogna allora leggere i dati dal db locale.
+            // Se playerData è vuota bisogna allora leggere i dati dal db locale.
             ReadLocalDatabase();
             return;
         }
@@ -395,7 +395,7 @@ public class GlobalController : MonoBehaviour
     public void WriteOnlineDatabase()
     {
         // Bisogna stabilire se inviare comunque i dati.
-        if (VoxelManager.instantiate.IsAuthenticated() && VoxelManager.isConnectedOnInternet)
+        if (VoxelManager.instance.IsAuthenticated() && VoxelManager.isConnectedOnInternet)
         {
             NPBinding.CloudServices.SetBool("FirstStartOfGame", firstStartOfGame);
             NPBinding.CloudServices.SetLong("Record", record);
@@ -413,7 +413,7 @@ public class GlobalController : MonoBehaviour
             WriteLocalDatabase();
 
             // Reports the stored record, not the last score.
-            VoxelManager.instantiate.ReportScoreLeaderboard("score_leaderboard", record);
+            VoxelManager.instance.ReportScoreLeaderboard("score_leaderboard", record);
         }
         else
         {
@@ -641,17 +641,17 @@ public class GlobalController : MonoBehaviour
     // stesso metodo ma utilizzato tramite string come riferimento, è un altro modo dovrebbe essere più flessibile e rapido, basta che il canvas sia aggiunto nella lista dei  gameobject.
     public void ChangeCanvasByString(string CanvasName)
     {
-        // If no name matches, temp stays null and CambiaCanvas fails on c.Equals; with duplicate
-        // names the last match wins.
-        GameObject temp = null;
+        // If no name matches, canvasFound stays null and CambiaCanvas fails on c.Equals; with
+        // duplicate names the last match wins.
+        GameObject canvasFound = null;
         foreach (GameObject g in canvasUI)
         {
             if (g.name.Equals(CanvasName))
             {
-                temp = g;
+                canvasFound = g;
             }
         }
-        CambiaCanvas(temp);
+        CambiaCanvas(canvasFound);
     }
 
     public void PlayDeathReverseAnimation()

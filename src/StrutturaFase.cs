@@ -104,12 +104,12 @@ public class StrutturaFase : MonoBehaviour
 	public bool RangeControlPassed(GameObject prefab)
 	{
 		tempRangePosition = rangePosition;
-		var a = prefab.GetComponentsInChildren<Transform>();
+		var transforms = prefab.GetComponentsInChildren<Transform>();
 		// Obstacles are walked bottom to top so the balance is checked in the order the player
 		// meets them.
-		a = (from child in a orderby child.position.y select child).ToArray();
+		transforms = (from child in transforms orderby child.position.y select child).ToArray();
 		temp = prefab.name;
-		foreach (var target in a)
+		foreach (var target in transforms)
 		{
 			if(target.name.Contains("Ostacolo"))
 			{

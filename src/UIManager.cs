@@ -37,7 +37,7 @@ public class UiManager : MonoBehaviour {
 
     public void ShowLeaderboard(string id)
     {
-        VoxelManager.instantiate.ShowLeaboardWithNative(id);
+        VoxelManager.instance.ShowLeaboardWithNative(id);
     }
 
 	public void ChangeSceneCalled(string canvas)

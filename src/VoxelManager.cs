@@ -49,7 +49,7 @@ public class VoxelManager : MonoBehaviour
 	/// <summary>
 	/// Static handle used by other scripts, such as UiManager, to reach this component.
 	/// </summary>
-	public static VoxelManager instantiate;
+	public static VoxelManager instance;
 
 	private Leaderboard _curLeadboard;
 	private int m_productIter;
@@ -78,15 +78,15 @@ public class VoxelManager : MonoBehaviour
 	void Awake()
 	{
 		// The first instance registers itself; later ones leave the static reference as it is.
-		if(instantiate == null)
+		if(instance == null)
 		{
-			instantiate = this;
+			instance = this;
 		}
 		else
 		{
-			if(instantiate == this)
+			if(instance == this)
 			{
-				Destroy(instantiate);
+				Destroy(instance);
 			}
 		}
 		if(checkInternetConnection)
