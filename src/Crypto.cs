@@ -27,8 +27,7 @@ public class Crypto {
 		byte[] cipherBytes = memoryStream.ToArray();
 		memoryStream.Close();
 		cryptoStream.Close();
-		string cipherText = Convert.ToBase64String(cipherBytes, 0, cipherBytes.Length);
-		return cipherText;
+		return Convert.ToBase64String(cipherBytes, 0, cipherBytes.Length);
 	}
 
 	public string DecryptString(string cipherText, byte[] key, byte[] iv) {

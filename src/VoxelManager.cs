@@ -240,7 +240,6 @@ public class VoxelManager : MonoBehaviour
 	/// <param name="_progress">The current progress value.</param>
 	public void ReportProgressWithGlobalID(string _achievementGID, double _progress, double _noOfStepsRequiredToUnlock)
 	{
-		int m_noOfSteps = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(_achievementGID);
 		// Converted to a percentage: 3 of 10 steps reports 30.
 		double _progressValue = (_progress / _noOfStepsRequiredToUnlock) * 100;
 		NPBinding.GameServices.ReportProgressWithGlobalID(_achievementGID, _progressValue,
@@ -272,8 +271,7 @@ public class VoxelManager : MonoBehaviour
 	/// <returns></returns>
 	public long GetLong(string key)
 	{
-		long _value = NPBinding.CloudServices.GetLong(key);
-		return _value;
+		return NPBinding.CloudServices.GetLong(key);
 	}
 
 	public void SetLongDebug(string key)
@@ -283,7 +281,7 @@ public class VoxelManager : MonoBehaviour
 
 	public void GetLongDebug(string key)
 	{
-		long _value = NPBinding.CloudServices.GetLong(key);
+		NPBinding.CloudServices.GetLong(key);
 	}
 
 	private void OnKeyValueStoreDidInitialise(bool _success)

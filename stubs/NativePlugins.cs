@@ -105,8 +105,6 @@ namespace VoxelBusters.NativePlugins
 
 		string Answer(string call) => Answer(call, LocalUser.IsAuthenticated);
 
-		public int GetNoOfStepsForCompletingAchievement(string achievementGID) => 0;
-
 		public void ReportProgressWithGlobalID(string achievementGID, double progress, Action<bool, string> onCompletion)
 		{
 			var error = Answer($"ReportProgressWithGlobalID({achievementGID}, {progress})");
